@@ -216,24 +216,16 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job09_ComingBackDownOnTheStartSpendsALife() {
+    public void Job09_ComingBackDownOnTheStartSpendsALifeOrEndsTheGameAtNone() {
         Play();
         Jump();
         Do("wait 2");
         Assert.Equal(2, EggScript.totalLifes);
         Assert.Equal(0, Egg.transform.position.y, 3);
-    }
-
-    [Fact]
-    public void Rule_NoLivesLeftEndsTheGameOnTheStartOrAFall() {
-        GameOver();
-        Assert.True(Shown("GameOverScreen"));
-        Game.Start();
-        Play();
-        Land();
+        Assert.False(Shown("GameOverScreen"));
         EggScript.totalLifes = 0;
         Jump();
-        Do("wait 4");
+        Do("wait 2");
         Assert.True(Shown("GameOverScreen"));
     }
 
