@@ -123,7 +123,7 @@ public static class Game {
 
         var nest = game.nestPrefab = Make("Nest");
         var platform = Make("Platform", nest);
-        nest.AddComponent<NestScript>().childObject = Box(platform, 80, 20, true);
+        nest.AddComponent<NestScript>().childObject = Box(platform, 40, 20, true);
         Box(nest, 200, 40, true);
         platform.AddComponent<NestPlatformScript>().nestPlatformCollider = platform.GetComponent<BoxCollider>();
         nest.SetActive(false);
