@@ -70,7 +70,7 @@ public class AdMobScript : MonoBehaviour {
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"),
                 "👫EGG TOSS ..🚀💥https://play.google.com/store/apps/details?id=com.telraren.egg.toss   Download  ചെയ്യൂ  🌟Share  ചെയ്യൂ😀");
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
@@ -90,6 +90,5 @@ public class AdMobScript : MonoBehaviour {
 
     void OnApplicationFocus(bool focus) {
         isFocus = focus;
-        Application.LoadLevel(0);
     }
 }

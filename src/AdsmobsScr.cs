@@ -42,6 +42,13 @@ public class AdsmobsScr : MonoBehaviour {
         }
     }
 
+    // Admob outlives the scene, so the handlers go with this object.
+    void OnDestroy() {
+        Admob.Instance().bannerEventHandler -= onBannerEvent;
+        Admob.Instance().interstitialEventHandler -= onInterstitialEvent;
+        Admob.Instance().rewardedVideoEventHandler -= onRewardedVideoEvent;
+    }
+
     void onInterstitialEvent(string eventName, string msg) {
         Debug.Log("handler onAdmobEvent---" + eventName + "   " + msg);
 

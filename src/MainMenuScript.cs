@@ -95,23 +95,23 @@ public class MainMenuScript : MonoBehaviour {
     }
 
     public void Previous_UI() {
-        // scrollValue runs 0 to 6 and value is scrollValue / 6, e.g. 3 gives 0.5. From 0 it wraps:
-        // 7, then 6 after the decrement, giving 1.0.
+        // scrollValue runs 0 to 5, one for each of the six steps, and value is scrollValue / 5,
+        // e.g. 2 gives 0.4. From 0 it wraps: 6, then 5 after the decrement, giving 1.0.
         if (scrollValue == 0) {
-            scrollValue = 7.0f;
+            scrollValue = 6.0f;
         }
 
         scrollValue--;
-        eggCollectionScrollbar.value = scrollValue / (eggCollectionScrollbar.numberOfSteps);
+        eggCollectionScrollbar.value = scrollValue / (eggCollectionScrollbar.numberOfSteps - 1);
     }
 
     public void Next_UI() {
-        // From 6 it wraps: -1, then 0 after the increment, giving 0.
-        if (scrollValue == 6) {
+        // From 5 it wraps: -1, then 0 after the increment, giving 0.
+        if (scrollValue == 5) {
             scrollValue = -1;
         }
 
         scrollValue++;
-        eggCollectionScrollbar.value = scrollValue / (eggCollectionScrollbar.numberOfSteps);
+        eggCollectionScrollbar.value = scrollValue / (eggCollectionScrollbar.numberOfSteps - 1);
     }
 }

@@ -33,8 +33,14 @@ namespace UnityEngine.UI {
     }
 
     public class Scrollbar : Component {
-        public float value;
+        float raw;
         public int numberOfSteps;
+
+        // As in Unity, a value reads back snapped to the nearest of numberOfSteps even places.
+        public float value {
+            get => numberOfSteps > 1 ? System.MathF.Round(raw * (numberOfSteps - 1)) / (numberOfSteps - 1) : raw;
+            set => raw = value;
+        }
     }
 }
 

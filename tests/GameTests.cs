@@ -97,11 +97,11 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job03_CarouselStepsBySixths() {
+    public void Job03_CarouselStepsOverSixPlaces() {
         Do("click Start", "click Next", "click Next");
-        Assert.Equal(2 / 6f, Get<Scrollbar>().value, 4);
+        Assert.Equal(2 / 5f, Get<Scrollbar>().value, 4);
         Do("click Previous");
-        Assert.Equal(1 / 6f, Get<Scrollbar>().value, 4);
+        Assert.Equal(1 / 5f, Get<Scrollbar>().value, 4);
     }
 
     [Fact]
@@ -328,8 +328,9 @@ public class GameTests : IDisposable {
         Assert.Equal(1, Count("java android.content.Intent.putExtra(android.content.Intent.EXTRA_TEXT, "));
         Assert.Equal(1, Count(".startActivity(android.content.Intent.createChooser("));
         Assert.True(canvas.activeSelf);
-        Do("focus on");
+        Do("focus on", "wait 0.1");
         Assert.False(canvas.activeSelf);
+        Assert.Equal("Egg", Engine.Scene);
     }
 
     [Fact]
