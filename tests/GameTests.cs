@@ -70,7 +70,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job01_MenuButtonsSwitchScreensAndQuit() {
+    public void MenuButtonsSwitchScreensAndQuit() {
         Do("click BackLogin");
         Assert.False(Shown("LoginPanel"));
         Do("click Start");
@@ -85,7 +85,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job02_EachEggButtonShowsPlayAndColoursTheEgg() {
+    public void EachEggButtonShowsPlayAndColoursTheEgg() {
         foreach (var egg in new[] { "Green", "Yellow", "Orange", "Purple", "GreenishYellow", "Brown" }) {
             Game.Start();
             Do("click Start");
@@ -97,7 +97,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job03_CarouselStepsOverSixPlaces() {
+    public void CarouselStepsOverSixPlaces() {
         Do("click Start", "click Next", "click Next");
         Assert.Equal(2 / 5f, Get<Scrollbar>().value, 4);
         Do("click Previous");
@@ -105,7 +105,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_CarouselWrapsAtBothEnds() {
+    public void CarouselWrapsAtBothEnds() {
         Do("click Start", "click Previous");
         Assert.Equal(1f, Get<Scrollbar>().value);
         Do("click Next");
@@ -113,20 +113,20 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job04_TypedNameClosesTheLoginPanel() {
+    public void TypedNameClosesTheLoginPanel() {
         Do("click Start", "click GreenEgg", "click Play", "type Ann", "click Submit");
         Assert.False(Shown("LoginPanel"));
         Assert.Equal("Ann", EggScript.LogName);
     }
 
     [Fact]
-    public void Rule_EmptyNameKeepsTheLoginPanelOpen() {
+    public void EmptyNameKeepsTheLoginPanelOpen() {
         Do("click Start", "click GreenEgg", "click Play", "click Submit");
         Assert.True(Shown("LoginPanel"));
     }
 
     [Fact]
-    public void Job05_TapJumpsSpinsAndSendsANestToTheSpawnPoint() {
+    public void TapJumpsSpinsAndSendsANestToTheSpawnPoint() {
         Play();
         var spawn = GameObject.Find("NestGenPoint").transform.position;
         Do("click TapToJump");
@@ -137,7 +137,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_FallDetectorGoes100BelowTheLastNestForATapAnd235ForSpace() {
+    public void FallDetectorGoes100BelowTheLastNestForATapAnd235ForSpace() {
         Play();
         var first = Land();
         var second = Land();
@@ -147,7 +147,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job06_FirstNestComesAtPointTwoSecondsAndSlides() {
+    public void FirstNestComesAtPointTwoSecondsAndSlides() {
         Do("click Start", "click GreenEgg", "click Play", "wait 0.16");
         Assert.Empty(Nests);
         Do("wait 0.1");
@@ -159,7 +159,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_NestTurnsAtEachSideWallAndGoesBackToThePoolAtTheBottom() {
+    public void NestTurnsAtEachSideWallAndGoesBackToThePoolAtTheBottom() {
         Play();
         var nest = Nests.Single();
         foreach (var side in new[] { 1, -1 }) {
@@ -174,7 +174,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_PoolGrowsOnlyWithWillGrow() {
+    public void PoolGrowsOnlyWithWillGrow() {
         Play();
         var pool = NewObjectPoolingScript.current;
         pool.willGrow = false;
@@ -185,7 +185,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job07_LandingScoresMakesTheNestSolidAndRidesIt() {
+    public void LandingScoresMakesTheNestSolidAndRidesIt() {
         Play();
         var nest = Land();
         Assert.Contains("Score: 10", Game.Screen());
@@ -200,7 +200,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job08_FallPutsTheEggBackOnTheLastNestAfterPointEightSeconds() {
+    public void FallPutsTheEggBackOnTheLastNestAfterPointEightSeconds() {
         Play();
         var nest = Land().transform;
         Jump();
@@ -216,7 +216,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job09_ComingBackDownOnTheStartSpendsALifeOrEndsTheGameAtNone() {
+    public void ComingBackDownOnTheStartSpendsALifeOrEndsTheGameAtNone() {
         Play();
         Jump();
         Do("wait 2");
@@ -230,7 +230,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job10_GameOverShowsTheRoundThenPlayAgainOrMainMenu() {
+    public void GameOverShowsTheRoundThenPlayAgainOrMainMenu() {
         Play();
         Land();
         EggScript.totalLifes = 0;
@@ -252,7 +252,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job11_HomePausesNoResumesYesLeaves() {
+    public void HomePausesNoResumesYesLeaves() {
         Play();
         Do("click Home");
         Assert.Equal(0, Time.timeScale);
@@ -265,7 +265,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job12_CameraKeepsAboveTheEggStaysInAFallAndFencesScroll() {
+    public void CameraKeepsAboveTheEggStaysInAFallAndFencesScroll() {
         Play();
         Land();
         var camera = Y("Camera");
@@ -282,7 +282,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job13_EachSceneMakesOneSourcePerClipAndLoopsTheBackground() {
+    public void EachSceneMakesOneSourcePerClipAndLoopsTheBackground() {
         void Check() {
             var sources = typeof(SoundManagerScript).GetFields().Where(f => f.FieldType == typeof(AudioSource))
                 .Select(f => (AudioSource)f.GetValue(null)).ToList();
@@ -296,7 +296,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job14_HighScoreOutlivesTheRoundAndTheRun() {
+    public void HighScoreOutlivesTheRoundAndTheRun() {
         Play();
         Land();
         Assert.Contains("highScore=10", File.ReadAllText(Prefs));
@@ -306,7 +306,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_HighScoreChangesOnlyWhenTheScoreReachesIt() {
+    public void HighScoreChangesOnlyWhenTheScoreReachesIt() {
         PlayerPrefs.SetInt("highScore", 15);
         Play();
         Land();
@@ -317,7 +317,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job15_ShareSavesAScreenshotAndSendsTheChooserUntilFocusReturns() {
+    public void ShareSavesAScreenshotAndSendsTheChooserUntilFocusReturns() {
         GameOver();
         Do("click Share");
         var canvas = Get<AdMobScript>().CanvasShareObj;
@@ -334,7 +334,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Rule_SecondSharePressWhileSharingDoesNothing() {
+    public void SecondSharePressWhileSharingDoesNothing() {
         GameOver();
         Do("click Share", "wait 0.1", "click Share", "wait 2");
         Assert.Equal(1, Count("screenshot "));
@@ -342,7 +342,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job16_LinkButtonsOpenTheirPages() {
+    public void LinkButtonsOpenTheirPages() {
         GameOver();
         output.GetStringBuilder().Clear();
         Do("click Link1", "click Link2", "click Link3", "click Link4", "click Link5");
@@ -351,7 +351,7 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
-    public void Job17_MenuStartPicksAnInterstitialARewardedVideoOrABanner() {
+    public void MenuStartPicksAnInterstitialARewardedVideoOrABanner() {
         for (int i = 0; i < 100 && (Count("ad interstitial") == 0 || Count("ad rewarded video") == 0 || Count("ad banner") == 0); i++) {
             Game.Start();
             Assert.False(Admob.Instance().isInterstitialReady());
