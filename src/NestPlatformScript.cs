@@ -1,6 +1,4 @@
-using System.Timers;
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 public class NestPlatformScript : MonoBehaviour
 {
