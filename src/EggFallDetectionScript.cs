@@ -20,9 +20,9 @@ public class EggFallDetectionScript : MonoBehaviour
 			SoundManagerScript.EggSpawnAudioSource.Play();
 			EggScript.isEggFalling = false;
 			col.isTrigger = false;
-			col.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0f,0f,0f);
+			col.gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			col.gameObject.transform.position = EggScript.lastPlatform.transform.position + new Vector3(0f,41f,0f);
-			col.gameObject.transform.parent = EggScript.lastPlatform.transform.parent.transform;
+			col.gameObject.transform.parent = EggScript.lastPlatform.transform.parent;
 			EggScript.isJumping = false;
 			// A life is spent while any remain; at zero the fall ends the game instead.
 			if (EggScript.totalLifes > 0)

@@ -113,7 +113,7 @@ public class EggScript : MonoBehaviour {
         // Places the first nest 240 units below nestGenPoint after a 0.2 s delay.
         yield return new WaitForSeconds(0.2f);
         GameObject pooledObject = NewObjectPoolingScript.current.GetPooledObject();
-        pooledObject.transform.position = nestGenPoint.transform.position + new Vector3(0f, -240f, 0f);
+        pooledObject.transform.position = nestGenPoint.position + new Vector3(0f, -240f, 0f);
         pooledObject.SetActive(true);
     }
 

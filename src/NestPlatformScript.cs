@@ -21,7 +21,7 @@ public class NestPlatformScript : MonoBehaviour
 			col.gameObject.transform.rotation = Quaternion.identity;
 			EggScript.isJumping = false;
 			// Parenting to the moving nest carries the egg sideways with it.
-			col.gameObject.transform.parent = this.transform.parent.transform;
+			col.gameObject.transform.parent = this.transform.parent;
 		}
 	}
 }
